@@ -1,0 +1,34 @@
+using System;
+using System.Collections.Generic;
+using SoldeRo.Dto;
+
+namespace SoldeRo.ErrorHandler
+{
+	internal abstract class AutoErrorHandler : BaseErrorHandler
+	{
+		protected readonly Dictionary<string, Type> _errorCodeToExceptionDictionary = new Dictionary<string, Type>();
+
+		/// <summary>
+		/// Mapped types must derive from SoldeRoException and have a public constructor taking one
+		/// string.
+		/// </summary>
+		public override void HandleError(ErrorDto detailedError)
+		{
+			BaseCheck(detailedError);
+			// A null ErrorCode makes ContainsKey throw ArgumentNullException. Unknown codes throw
+			// inside HandleUnknownError, so the lookup below sees only known codes.
+			if (!_errorCodeToExceptionDictionary.ContainsKey(detailedError.ErrorCode))
+			{
+				HandleUnknownError(detailedError);
+			}
+
+			var exceptionType = _errorCodeToExceptionDictionary[detailedError.ErrorCode];
+
+			string errorMessage = detailedError.FormattedMessage();
+
+			object[] constructorParams = {errorMessage};
+
+			throw (SoldeRoException)Activator.CreateInstance(exceptionType, constructorParams);
+		}
+	}
+}
