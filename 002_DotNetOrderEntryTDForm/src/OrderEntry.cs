@@ -1,4 +1,3 @@
-using DevExpress.XtraEditors;
 using DotNet.TD.Api;
 using LogicNP.CryptoLicensing;
 using Microsoft.SqlServer.Server;
