@@ -18,12 +18,19 @@ internal static class Ui
 {
     public static readonly List<string> Boxes = new List<string>();
 
+    /// <summary>Called once for each other dialog the window opens, to work it as a user would.</summary>
+    public static Action<Form> OnDialog;
+
+    private static readonly HashSet<Form> seen = new HashSet<Form>();
+    private static CountingContext context;
+
     private class CountingContext : SynchronizationContext
     {
-        private readonly WindowsFormsSynchronizationContext inner = new WindowsFormsSynchronizationContext();
+        private readonly Control marshal = new Control();
         public int Pending;
-        public override void Post(SendOrPostCallback callback, object state) { inner.Post(callback, state); }
-        public override void Send(SendOrPostCallback callback, object state) { inner.Send(callback, state); }
+        public CountingContext() { marshal.CreateControl(); }
+        public override void Post(SendOrPostCallback callback, object state) { marshal.BeginInvoke(callback, state); }
+        public override void Send(SendOrPostCallback callback, object state) { marshal.Invoke(callback, state); }
         public override SynchronizationContext CreateCopy() { return this; }
         public override void OperationStarted() { Interlocked.Increment(ref Pending); }
         public override void OperationCompleted() { Interlocked.Decrement(ref Pending); }
@@ -36,7 +43,7 @@ internal static class Ui
         {
             Boxes.Clear();
             WindowsFormsSynchronizationContext.AutoInstall = false;
-            var context = new CountingContext();
+            context = new CountingContext();
             SynchronizationContext.SetSynchronizationContext(context);
             var closer = new System.Windows.Forms.Timer { Interval = 50 };
             closer.Tick += (sender, e) => CloseBoxes();
@@ -46,17 +53,14 @@ internal static class Ui
                 body();
                 if (SynchronizationContext.Current != context)
                     throw new InvalidOperationException("the window replaced the test's synchronization context");
-                for (int i = 0; i < 2000 && context.Pending > 0; i++)
-                {
-                    Application.DoEvents();
-                    Thread.Sleep(5);
-                }
+                Settle();
             }
             catch (Exception e)
             {
                 error = e;
             }
             closer.Stop();
+            OnDialog = null;
         });
         thread.SetApartmentState(ApartmentState.STA);
         thread.Start();
@@ -65,13 +69,23 @@ internal static class Ui
             ExceptionDispatchInfo.Capture(error).Throw();
     }
 
+    /// <summary>Pumps messages until the async handlers started so far have finished.</summary>
+    public static void Settle()
+    {
+        for (int i = 0; i < 2000 && context.Pending > 0; i++)
+        {
+            Application.DoEvents();
+            Thread.Sleep(5);
+        }
+    }
+
     /// <summary>Runs a handler or other method of the form by name; async handlers finish within Run.</summary>
-    public static void Handle(object form, string handler)
+    public static void Handle(object form, string handler, params object[] args)
     {
         var method = form.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic);
         try
         {
-            method.Invoke(form, method.GetParameters().Length == 2 ? new object[] { form, EventArgs.Empty } : null);
+            method.Invoke(form, method.GetParameters().Length == 2 ? new object[] { form, EventArgs.Empty } : args);
         }
         catch (TargetInvocationException e)
         {
@@ -97,5 +111,7 @@ internal static class Ui
             Boxes.Add(box.Text + ": " + text?.GetValue(box));
             box.Close();
         }
+        foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.GetType().Name != "MessageBoxForm" && seen.Add(f)).ToList())
+            OnDialog?.Invoke(dialog);
     }
 }

@@ -13,9 +13,6 @@ namespace DotNet.OrderEntry.TDForm
         public Activation()
         {
             InitializeComponent();
-            // Under Mono a closed dialog still owned by the window fails in its finalizer when
-            // the program ends through Environment.Exit, so it lets go of its owner on closing.
-            this.FormClosed += (sender, e) => this.Owner = null;
         }
 
         private void buttonActivate_Click(object sender, EventArgs e)

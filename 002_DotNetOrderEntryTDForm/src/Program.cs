@@ -10,7 +10,11 @@ namespace DotNet.OrderEntry.TDForm
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Application.Run(new OrderEntry());
+            OrderEntry window = new OrderEntry();
+            // Under Mono, Environment.Exit finalizes the window and its dialogs in no set order,
+            // which fails while one still lays out another; disposing the window first ends it cleanly.
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => window.Dispose();
+            Application.Run(window);
         }
     }
 }

@@ -29,7 +29,7 @@ namespace DotNet.TD.Api
             this.Client.DefaultRequestHeaders.Clear();
             this.Client.DefaultRequestHeaders.Add("Authorization", "Bearer " + Tokens.AccessToken);
 
-            HttpResponseMessage response = await this.Client.GetAsync("https://api.tdameritrade.com/v1/accounts");
+            HttpResponseMessage response = await this.Client.GetAsync(Properties.Settings.Default.ApiBaseUrl + "/accounts");
             return await HandleServerResponse(response);
         }
 
@@ -61,7 +61,7 @@ namespace DotNet.TD.Api
 
             // "%40" is the URL-encoded "@", so the apikey sent is ConsumerKey + "@AMER.OAUTHAP",
             // the same client id the token requests send in form fields.
-            HttpResponseMessage response = await this.Client.GetAsync("https://api.tdameritrade.com/v1/instruments?apikey=" + Tokens.ConsumerKey + "%40AMER.OAUTHAP&symbol="+ searchText + "&projection=" + projection);
+            HttpResponseMessage response = await this.Client.GetAsync(Properties.Settings.Default.ApiBaseUrl + "/instruments?apikey=" + Tokens.ConsumerKey + "%40AMER.OAUTHAP&symbol="+ searchText + "&projection=" + projection);
             // The status code is not checked here; an error body is parsed as a JObject like a
             // normal result, and a body that is not JSON makes JObject.Parse throw.
             string symbolData = await response.Content.ReadAsStringAsync();
@@ -91,7 +91,7 @@ namespace DotNet.TD.Api
             this.Client.DefaultRequestHeaders.Clear();
             this.Client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", Tokens.AccessToken);
             StringContent request = new StringContent(Convert.ToString(parent), Encoding.UTF8, "application/json");
-            var requestUrl = "https://api.tdameritrade.com/v1/accounts/" + account + "/orders";
+            var requestUrl = Properties.Settings.Default.ApiBaseUrl + "/accounts/" + account + "/orders";
             HttpResponseMessage response = await this.Client.PostAsync(requestUrl, request);
             var responseContent = await response.Content.ReadAsStringAsync();
             // The order response body is only written to the console; the method does not inspect
@@ -122,7 +122,7 @@ namespace DotNet.TD.Api
             this.Client.DefaultRequestHeaders.Clear();
             this.Client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", Tokens.AccessToken);
             StringContent request = new StringContent(Convert.ToString(parent), Encoding.UTF8, "application/json");
-            HttpResponseMessage response = await this.Client.PostAsync("https://api.tdameritrade.com/v1/accounts/" + account + "/orders", request);
+            HttpResponseMessage response = await this.Client.PostAsync(Properties.Settings.Default.ApiBaseUrl + "/accounts/" + account + "/orders", request);
             var responseContent = await response.Content.ReadAsStringAsync();
             Console.WriteLine(responseContent);
         }
@@ -138,7 +138,7 @@ namespace DotNet.TD.Api
             };
 
             var stringContent = new System.Net.Http.FormUrlEncodedContent(values);
-            HttpResponseMessage response = await this.Client.PostAsync("https://api.tdameritrade.com/v1/oauth2/token", stringContent);
+            HttpResponseMessage response = await this.Client.PostAsync(Properties.Settings.Default.ApiBaseUrl + "/oauth2/token", stringContent);
             JObject loginObject = JObject.Parse(await response.Content.ReadAsStringAsync());
 
             this.Tokens.AccessToken = (loginObject["access_token"]).ToString();
@@ -164,13 +164,41 @@ namespace DotNet.TD.Api
             };
 
             var stringContent = new System.Net.Http.FormUrlEncodedContent(values);
-            HttpResponseMessage response = await this.Client.PostAsync("https://api.tdameritrade.com/v1/oauth2/token", stringContent);
+            HttpResponseMessage response = await this.Client.PostAsync(Properties.Settings.Default.ApiBaseUrl + "/oauth2/token", stringContent);
             JObject loginObject = JObject.Parse(await response.Content.ReadAsStringAsync());
             this.Tokens.AccessToken = (loginObject["access_token"]).ToString();
             this.Tokens.RefreshToken = (loginObject["refresh_token"]).ToString();
             this.Tokens.ExpiresAt = DateTime.Now.AddSeconds(double.Parse(loginObject["expires_in"].ToString()));
             this.Tokens.RefreshTokenExpiresAt = DateTime.Now.AddSeconds(double.Parse(loginObject["refresh_token_expires_in"].ToString()));
             TDAccessTokens.SaveTokenRefreshSettings(Tokens.AccessToken, Tokens.RefreshToken, Tokens.ExpiresAt, Tokens.RefreshTokenExpiresAt);
+        }
+
+        /// <summary>
+        /// Exchanges the authorization code that the broker hands back after sign-in for the first
+        /// access and refresh tokens, and saves them. A refused code throws with the answer's body.
+        /// </summary>
+        public async Task GetAppRegistrationTokens(string authorizationCode)
+        {
+            var values = new Dictionary<string, string>
+            {
+                { "grant_type", "authorization_code" },
+                { "access_type", "offline" },
+                { "code", authorizationCode },
+                { "client_id", this.Tokens.ConsumerKey+"@AMER.OAUTHAP" },
+                { "redirect_uri", this.Tokens.CallbackUrl }
+            };
+
+            var stringContent = new System.Net.Http.FormUrlEncodedContent(values);
+            HttpResponseMessage response = await this.Client.PostAsync(Properties.Settings.Default.ApiBaseUrl + "/oauth2/token", stringContent);
+            string responseContent = await response.Content.ReadAsStringAsync();
+            if (!response.IsSuccessStatusCode)
+            {
+                throw new Exception(responseContent);
+            }
+            JObject loginObject = JObject.Parse(responseContent);
+            TDAccessTokens.SaveAppRegistrationSettings(loginObject["access_token"].ToString(), loginObject["refresh_token"].ToString(),
+                DateTime.Now.AddSeconds(double.Parse(loginObject["expires_in"].ToString())),
+                DateTime.Now.AddSeconds(double.Parse(loginObject["refresh_token_expires_in"].ToString())));
         }
 
         private async Task<bool> ValidAccessToken()

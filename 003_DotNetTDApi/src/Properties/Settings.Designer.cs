@@ -12,6 +12,17 @@ namespace DotNet.TD.Api.Properties
             get { return defaultInstance; }
         }
 
+        /// <summary>
+        /// The broker service's base address. It is read from the program's configuration file,
+        /// where it can be pointed at another server.
+        /// </summary>
+        [System.Configuration.ApplicationScopedSettingAttribute()]
+        [System.Configuration.DefaultSettingValueAttribute("https://api.tdameritrade.com/v1")]
+        public string ApiBaseUrl
+        {
+            get { return ((string)(this["ApiBaseUrl"])); }
+        }
+
         [System.Configuration.UserScopedSettingAttribute()]
         [System.Configuration.DefaultSettingValueAttribute("")]
         public string AccessToken
