@@ -6,7 +6,7 @@ namespace System.Net
 	/// </summary>
 	internal static class SslProtocolsExtensions
 	{
-		public const Security.Authentication.SslProtocols Tls12 = Security.Authentication.SslProtocols.Tls12;
-		public const Security.Authentication.SslProtocols Tls11 = Security.Authentication.SslProtocols.Tls11;
+		public const global::System.Security.Authentication.SslProtocols Tls12 = global::System.Security.Authentication.SslProtocols.Tls12;
+		public const global::System.Security.Authentication.SslProtocols Tls11 = global::System.Security.Authentication.SslProtocols.Tls11;
 	}
 }

@@ -1,0 +1,9 @@
+namespace SoldeRo
+{
+    public interface IOverageRequest
+    {
+        bool IsConsumptionOverageAllowed { get; set; }
+
+        long MaxConsumptionOverage { get; set; }
+    }
+}
