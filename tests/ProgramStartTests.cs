@@ -1,3 +1,4 @@
+using System.Configuration;
 using System.Drawing;
 using System.Windows.Forms;
 using DotNet.OrderEntry.TDForm;
@@ -6,6 +7,13 @@ using Xunit;
 
 public class ProgramStartTests
 {
+    /// <summary>Reads the program's settings again from disk, as a restarted program does.</summary>
+    private static void ReloadSettings()
+    {
+        var settings = (ApplicationSettingsBase)typeof(OrderEntry).Assembly.GetType("DotNet.OrderEntry.TDForm.Properties.Settings").GetProperty("Default").GetValue(null);
+        settings.Reload();
+    }
+
     [Fact]
     public void LicenseWithTheTrialCodeIsNotGenuineSoActivationIsAsked()
     {
@@ -46,6 +54,7 @@ public class ProgramStartTests
             Ui.Handle(settings, "buttonSave_Click");
             Assert.Equal(DialogResult.OK, settings.DialogResult);
 
+            ReloadSettings();
             var window = new OrderEntry();
             Ui.Handle(window, "SetDefaultValues");
             Assert.Equal("STOP", Ui.Get<ComboBox>(window, "comboBoxOrderType").Text);
@@ -68,6 +77,7 @@ public class ProgramStartTests
             Assert.Equal(!before, window.TopMost);
             Assert.Equal(before ? Color.Silver : Color.Green, Ui.Get<Button>(window, "buttonTopMost").FlatAppearance.BorderColor);
 
+            ReloadSettings();
             var restarted = new OrderEntry();
             Ui.Handle(restarted, "SetDefaultValues");
             Assert.Equal(!before, restarted.TopMost);
