@@ -61,6 +61,11 @@ public class ProgramStartTests
             Assert.Equal("AON", Ui.Get<ComboBox>(window, "comboBoxStrategy").Text);
             Assert.Equal("250", Ui.Get<Label>(window, "labelRiskPerTradeDisp").Text);
             Assert.False(window.TopMost);
+
+            // puts the defaults back for the pin test, which expects them
+            Ui.Get<ComboBox>(settings, "comboBoxOrderType").Text = "LIMIT";
+            Ui.Get<NumericUpDown>(settings, "numericUpDownRiskPerTrade").Value = 100;
+            Ui.Handle(settings, "buttonSave_Click");
         });
     }
 
@@ -81,6 +86,9 @@ public class ProgramStartTests
             var restarted = new OrderEntry();
             Ui.Handle(restarted, "SetDefaultValues");
             Assert.Equal(!before, restarted.TopMost);
+            Assert.Equal("AON", Ui.Get<ComboBox>(restarted, "comboBoxStrategy").Text);
+            Assert.Equal("LIMIT", Ui.Get<ComboBox>(restarted, "comboBoxOrderType").Text);
+            Assert.Equal("100", Ui.Get<Label>(restarted, "labelRiskPerTradeDisp").Text);
             Ui.Handle(restarted, "buttonTopMost_Click");
         });
     }
