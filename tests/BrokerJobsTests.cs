@@ -58,6 +58,21 @@ public class BrokerJobsTests
     }
 
     [Fact]
+    public void AFailedAccountsCallAfterTheRegistrationDialogIsReported()
+    {
+        Broker.Server.Orders.Clear();
+        TDAccessTokens.SaveAppRegistrationSettings("not-issued", "not-issued", DateTime.Now.AddHours(1), DateTime.Now.AddDays(1));
+        Ui.Run(() =>
+        {
+            var window = Window(new TDWeb(new HttpClient()));
+            Ui.OnDialog = dialog => dialog.DialogResult = DialogResult.Cancel;
+            Ui.Handle(window, "tDAppRegistrationToolStripMenuItem_Click");
+            Ui.Settle();
+            Assert.Contains(Ui.Boxes, b => b.StartsWith("Get Accounts Message") && b.Contains("access token is missing, unknown or expired"));
+        });
+    }
+
+    [Fact]
     public void ARefusedRegistrationCodeIsReportedAndTheDialogStays()
     {
         Ui.Run(() =>
@@ -137,6 +152,7 @@ public class BrokerJobsTests
         JObject order = Broker.Server.Orders.Single();
         Assert.Equal("865010001", (string)order["accountId"]);
         Assert.Equal("TRIGGER", (string)order["orderStrategyType"]);
+        Assert.Equal("ALL_OR_NONE", (string)order["specialInstruction"]);
         Assert.Equal("LIMIT", (string)order["orderType"]);
         Assert.Equal(10.5, (double)order["price"]);
         Assert.Equal("Buy", (string)order["orderLegCollection"][0]["instruction"]);
@@ -162,12 +178,30 @@ public class BrokerJobsTests
         });
 
         JObject order = Broker.Server.Orders.Single();
-        Assert.Equal("Sell", (string)order["orderLegCollection"][0]["instruction"]);
+        Assert.Equal("ALL_OR_NONE", (string)order["specialInstruction"]);
+        Assert.Equal("SELL_SHORT", (string)order["orderLegCollection"][0]["instruction"]);
         Assert.Equal(200, (int)order["orderLegCollection"][0]["quantity"]);
         JToken oco = order["childOrderStrategies"][0];
         JToken profit = oco["childOrderStrategies"][0], stop = oco["childOrderStrategies"][1];
-        Assert.Equal(new object[] { 9.0, "Buy", 200 }, new object[] { (double)profit["price"], (string)profit["orderLegCollection"][0]["instruction"], (int)profit["orderLegCollection"][0]["quantity"] });
-        Assert.Equal(new object[] { 10.5, "Buy" }, new object[] { (double)stop["stopPrice"], (string)stop["orderLegCollection"][0]["instruction"] });
+        Assert.Equal(new object[] { 9.0, "BUY_TO_COVER", 200 }, new object[] { (double)profit["price"], (string)profit["orderLegCollection"][0]["instruction"], (int)profit["orderLegCollection"][0]["quantity"] });
+        Assert.Equal(new object[] { 10.5, "BUY_TO_COVER" }, new object[] { (double)stop["stopPrice"], (string)stop["orderLegCollection"][0]["instruction"] });
+    }
+
+    [Fact]
+    public void AnOrderTheBrokerRefusesIsReported()
+    {
+        var web = Broker.Connect();
+        var accounts = web.GetAccounts().Result;
+        Ui.Run(() =>
+        {
+            var window = Window(web);
+            Ui.Handle(window, "SetAccountValues", accounts);
+            Enter(window, "NOSUCH", "10.50", "10.00");
+            Ui.Handle(window, "buttonLongOrder_Click");
+            Ui.Settle();
+            Assert.Contains(Ui.Boxes, b => b.StartsWith("Error: Error: ") && b.Contains("Unknown symbol: NOSUCH"));
+        });
+        Assert.Empty(Broker.Server.Orders);
     }
 
     [Fact]
@@ -215,6 +249,15 @@ public class BrokerJobsTests
         Assert.Equal(2, web.GetAccounts().Result.Count);
         Assert.NotEqual(refresh, tokens.RefreshToken);
         Assert.True(tokens.RefreshTokenExpiresAt > DateTime.Now.AddDays(80));
+    }
+
+    [Fact]
+    public void CallsThatOverlapEachCarryTheirOwnAuthorization()
+    {
+        var web = Broker.Connect();
+        var calls = Enumerable.Range(0, 40).Select(i => System.Threading.Tasks.Task.Run(() => web.GetAccounts())).ToArray();
+        System.Threading.Tasks.Task.WaitAll(calls);
+        Assert.All(calls, call => Assert.Equal(2, call.Result.Count));
     }
 
     [Fact]

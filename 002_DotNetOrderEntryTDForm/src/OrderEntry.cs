@@ -35,10 +35,18 @@ namespace DotNet.OrderEntry.TDForm
             AppRegistration appReg = new AppRegistration();
             appReg.ShowDialog(this);
             // The connection is checked again after the registration dialog closes. If there is
-            // still no connection the application exits, because accounts cannot be listed.
+            // still no connection the application exits, because accounts cannot be listed. A
+            // failed account call is reported as at start.
             if (web.IsConnected())
             {
-                SetAccountValues(await web.GetAccounts());
+                try
+                {
+                    SetAccountValues(await web.GetAccounts());
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message, "Get Accounts Message", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
             }
             else
             {
@@ -271,11 +279,12 @@ namespace DotNet.OrderEntry.TDForm
                     // Convert.ToDecimal throws on text that is not a number. A zero difference
                     // throws DivideByZeroException in the next line. Both land in the catch below.
                     this.labelRiskCentsDisp.Text = Convert.ToString(Convert.ToDecimal(textBoxBuy.Text) - Convert.ToDecimal(textBoxStop.Text));
-                    // Shares are sized as floor(risk per trade / (buy - stop)). With risk 100, buy
+                    // Shares are the whole part of risk per trade / (buy - stop). With risk 100, buy
                     // 10.50 and stop 10.00, the risk per share is 0.50, so 200 shares and a total
-                    // of 2100. When stop is above buy the divisor is negative and Math.Floor
-                    // rounds away from zero: risk 100 over -0.30 is -333.33, which becomes -334.
-                    this.labelQuantityDisp.Text = Convert.ToString(Math.Floor(Convert.ToDecimal(labelRiskPerTradeDisp.Text) / Convert.ToDecimal(labelRiskCentsDisp.Text)));
+                    // of 2100. When stop is above buy the divisor is negative and Math.Truncate
+                    // rounds toward zero: risk 100 over -0.30 is -333.33, which becomes -333, so a
+                    // short never risks more than the risk per trade either.
+                    this.labelQuantityDisp.Text = Convert.ToString(Math.Truncate(Convert.ToDecimal(labelRiskPerTradeDisp.Text) / Convert.ToDecimal(labelRiskCentsDisp.Text)));
                     this.labelTotalDisp.Text = Convert.ToString(Convert.ToDecimal(textBoxBuy.Text) * Convert.ToDecimal(labelQuantityDisp.Text));
                     // The targets are buy + risk × 0.5, ×1 and ×2. For a long at 10.50 with stop
                     // 10.00 they are 10.75, 11.00 and 11.50. For a short the risk is negative, so

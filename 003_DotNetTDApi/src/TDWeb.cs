@@ -24,12 +24,12 @@ namespace DotNet.TD.Api
         {
             await ValidAccessToken();
 
-            // DefaultRequestHeaders belongs to the shared HttpClient, so the headers are cleared
-            // first so that only one Authorization header is sent.
-            this.Client.DefaultRequestHeaders.Clear();
-            this.Client.DefaultRequestHeaders.Add("Authorization", "Bearer " + Tokens.AccessToken);
+            // The HttpClient is shared, so the Authorization header goes on each request, not on
+            // its DefaultRequestHeaders, where calls that overlap would clear or double it.
+            var message = new HttpRequestMessage(HttpMethod.Get, Properties.Settings.Default.ApiBaseUrl + "/accounts");
+            message.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", Tokens.AccessToken);
 
-            HttpResponseMessage response = await this.Client.GetAsync(Properties.Settings.Default.ApiBaseUrl + "/accounts");
+            HttpResponseMessage response = await this.Client.SendAsync(message);
             return await HandleServerResponse(response);
         }
 
@@ -49,9 +49,6 @@ namespace DotNet.TD.Api
         {
             await ValidAccessToken();
 
-            this.Client.DefaultRequestHeaders.Clear();
-            this.Client.DefaultRequestHeaders.Add("Authorization", "Bearer " + Tokens.AccessToken);
-
             if (projection == "symbol-regex")
             {
                 // With symbol-regex, ".*" is appended so that "XYZ" matches every symbol starting
@@ -61,7 +58,9 @@ namespace DotNet.TD.Api
 
             // "%40" is the URL-encoded "@", so the apikey sent is ConsumerKey + "@AMER.OAUTHAP",
             // the same client id the token requests send in form fields.
-            HttpResponseMessage response = await this.Client.GetAsync(Properties.Settings.Default.ApiBaseUrl + "/instruments?apikey=" + Tokens.ConsumerKey + "%40AMER.OAUTHAP&symbol="+ searchText + "&projection=" + projection);
+            var message = new HttpRequestMessage(HttpMethod.Get, Properties.Settings.Default.ApiBaseUrl + "/instruments?apikey=" + Tokens.ConsumerKey + "%40AMER.OAUTHAP&symbol="+ searchText + "&projection=" + projection);
+            message.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", Tokens.AccessToken);
+            HttpResponseMessage response = await this.Client.SendAsync(message);
             // The status code is not checked here; an error body is parsed as a JObject like a
             // normal result, and a body that is not JSON makes JObject.Parse throw.
             string symbolData = await response.Content.ReadAsStringAsync();
@@ -74,6 +73,8 @@ namespace DotNet.TD.Api
             dynamic orderLeg1 = TDOrders.GetOrderLeg("Buy", quantity, instrument);
 
             dynamic parent = TDOrders.GetOrder(orderType, buyPrice, orderLeg1, "TRIGGER");
+            // All or none: the entry fills in full or not at all, so no partial fill is taken.
+            parent.specialInstruction = "ALL_OR_NONE";
 
             dynamic profitOrderLeg = TDOrders.GetOrderLeg("Sell", quantity, instrument);
             dynamic profit = TDOrders.GetOrder("LIMIT", profitPrice, profitOrderLeg, "SINGLE");
@@ -88,43 +89,51 @@ namespace DotNet.TD.Api
             parent.childOrderStrategies = new JArray(oco);
 
             await ValidAccessToken();
-            this.Client.DefaultRequestHeaders.Clear();
-            this.Client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", Tokens.AccessToken);
             StringContent request = new StringContent(Convert.ToString(parent), Encoding.UTF8, "application/json");
             var requestUrl = Properties.Settings.Default.ApiBaseUrl + "/accounts/" + account + "/orders";
-            HttpResponseMessage response = await this.Client.PostAsync(requestUrl, request);
+            var message = new HttpRequestMessage(HttpMethod.Post, requestUrl) { Content = request };
+            message.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", Tokens.AccessToken);
+            HttpResponseMessage response = await this.Client.SendAsync(message);
             var responseContent = await response.Content.ReadAsStringAsync();
-            // The order response body is only written to the console; the method does not inspect
-            // the status code and raises no error when an order is rejected.
+            // The order response body is written to the console; a rejected order throws with it.
             Console.WriteLine(responseContent);
+            if (!response.IsSuccessStatusCode)
+            {
+                throw new Exception(responseContent);
+            }
         }
 
         public async Task PlaceShortOrderAONTriggerOCO(string account, string symbol, int quantity, string orderType, double buyPrice, double profitPrice, double stopPrice)
         {
 
             dynamic instrument = TDOrders.GetInstrumentNode(symbol);
-            // For a short entry the legs are mirrored: the opening leg sells, and both exit legs
-            // buy back the same quantity.
-            dynamic orderLeg1 = TDOrders.GetOrderLeg("Sell", quantity, instrument);
+            // For a short entry the legs are mirrored: the opening leg sells short, and both exit
+            // legs buy the same quantity to cover.
+            dynamic orderLeg1 = TDOrders.GetOrderLeg("SELL_SHORT", quantity, instrument);
 
             dynamic parent = TDOrders.GetOrder(orderType, buyPrice, orderLeg1, "TRIGGER");
+            parent.specialInstruction = "ALL_OR_NONE";
 
-            dynamic profitOrderLeg = TDOrders.GetOrderLeg("Buy", quantity, instrument);
+            dynamic profitOrderLeg = TDOrders.GetOrderLeg("BUY_TO_COVER", quantity, instrument);
             dynamic profit = TDOrders.GetOrder("LIMIT", profitPrice, profitOrderLeg, "SINGLE");
 
-            dynamic stopOrderLeg = TDOrders.GetOrderLeg("Buy", quantity, instrument);
+            dynamic stopOrderLeg = TDOrders.GetOrderLeg("BUY_TO_COVER", quantity, instrument);
             dynamic stop = TDOrders.GetOrder("STOP", stopPrice, stopOrderLeg, "SINGLE");
 
             dynamic oco = TDOrders.GetOCO(profit, stop);
             parent.childOrderStrategies = new JArray(oco);
 
             await ValidAccessToken();
-            this.Client.DefaultRequestHeaders.Clear();
-            this.Client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", Tokens.AccessToken);
             StringContent request = new StringContent(Convert.ToString(parent), Encoding.UTF8, "application/json");
-            HttpResponseMessage response = await this.Client.PostAsync(Properties.Settings.Default.ApiBaseUrl + "/accounts/" + account + "/orders", request);
+            var message = new HttpRequestMessage(HttpMethod.Post, Properties.Settings.Default.ApiBaseUrl + "/accounts/" + account + "/orders") { Content = request };
+            message.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", Tokens.AccessToken);
+            HttpResponseMessage response = await this.Client.SendAsync(message);
             var responseContent = await response.Content.ReadAsStringAsync();
             Console.WriteLine(responseContent);
+            if (!response.IsSuccessStatusCode)
+            {
+                throw new Exception(responseContent);
+            }
         }
 
         public async Task GetNewAccessToken()

@@ -191,7 +191,7 @@ namespace TDBroker
         }
 
         /// <summary>Checks an order tree as TDOrders builds it; returns what is wrong, or null.</summary>
-        private static string CheckOrder(JToken order)
+        private string CheckOrder(JToken order)
         {
             string strategy = (string)order["orderStrategyType"];
             var children = order["childOrderStrategies"] as JArray;
@@ -208,6 +208,8 @@ namespace TDBroker
                 return "Unknown session: " + order["session"];
             if (!new[] { "DAY", "GOOD_TILL_CANCEL", "FILL_OR_KILL" }.Contains((string)order["duration"]))
                 return "Unknown duration: " + order["duration"];
+            if (order["specialInstruction"] != null && !new[] { "ALL_OR_NONE", "DO_NOT_REDUCE", "ALL_OR_NONE_DO_NOT_REDUCE" }.Contains((string)order["specialInstruction"]))
+                return "Unknown specialInstruction: " + order["specialInstruction"];
             string type = (string)order["orderType"];
             if (!new[] { "MARKET", "LIMIT", "STOP", "STOP_LIMIT" }.Contains(type))
                 return "Unknown orderType: " + type;
@@ -221,12 +223,14 @@ namespace TDBroker
             foreach (JToken leg in legs)
             {
                 string instruction = ((string)leg["instruction"] ?? "").ToUpperInvariant();
-                if (instruction != "BUY" && instruction != "SELL")
+                if (!new[] { "BUY", "SELL", "SELL_SHORT", "BUY_TO_COVER" }.Contains(instruction))
                     return "Unknown instruction: " + leg["instruction"];
                 if (leg["quantity"]?.Type != JTokenType.Integer || (int)leg["quantity"] <= 0)
                     return "A leg needs a positive whole quantity.";
                 if (string.IsNullOrEmpty((string)leg["instrument"]?["symbol"]) || string.IsNullOrEmpty((string)leg["instrument"]["assetType"]))
                     return "A leg needs an instrument with symbol and assetType.";
+                if (!instruments.Any(instrument => (string)instrument["symbol"] == (string)leg["instrument"]["symbol"]))
+                    return "Unknown symbol: " + leg["instrument"]["symbol"];
             }
             if (strategy == "SINGLE")
                 return children == null ? null : "A SINGLE order has no child orders.";
