@@ -200,6 +200,8 @@ internal class DeviceIdProvider
 
         // Empty output makes HashId return null.
         string result = proc.StandardOutput.ReadToEnd().Trim();
+        proc.WaitForExit();
+        proc.Close();
 
         return HashId(result);
     }

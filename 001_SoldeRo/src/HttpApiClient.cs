@@ -46,6 +46,7 @@ class HttpApiClient
             // The body is read in full before the status check so HttpErrorHandler.apo can inspect
             // it.
             body = new StreamReader(response.GetResponseStream()).ReadToEnd();
+            response.Close();
             HttpErrorHandler.apo(statusCode, body);
 
             if (statusCode >= 200 && statusCode < 300)
@@ -86,6 +87,7 @@ class HttpApiClient
             response = (HttpWebResponse)webRequest.GetResponse();
             statusCode = (int)response.StatusCode;
             body = new StreamReader(response.GetResponseStream()).ReadToEnd();
+            response.Close();
             HttpErrorHandler.apo(statusCode, body);
 
             if (statusCode >= 200 && statusCode < 300)
@@ -114,7 +116,7 @@ class HttpApiClient
 
     /// <summary>
     /// Uses only properties marked DataMember, named by the attribute's Name. Properties whose
-    /// value is null are skipped.
+    /// value is null are skipped, and values are URL-encoded.
     /// </summary>
     private string BuildQueryString<T0>(string url, T0 request)
     {
@@ -140,7 +142,7 @@ class HttpApiClient
                     query.Append(Strings.byy(2247));
                 query.Append(name);
                 query.Append(Strings.byy(2241));
-                query.Append(value);
+                query.Append(WebUtility.UrlEncode(value));
                 hasParameters = true;
             }
         }

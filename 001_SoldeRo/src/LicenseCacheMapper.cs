@@ -794,8 +794,8 @@ internal static class LicenseCacheMapper
         {
             var dv = deviceVariables[i];
             // Value is read back with JToken.ToString, so a string value loses any quoting it had
-            // when stored.
-            string value = dv.Value != null ? dv.Value.ToString() : null;
+            // when stored. A JSON null token reads back as null.
+            string value = dv.Value != null && dv.Value.Type != JTokenType.Null ? dv.Value.ToString() : null;
 
             variableArray[i] = new DeviceVariableDto
             {

@@ -127,8 +127,7 @@ internal sealed class InflateHelper
             {
                 if (this.storedRemaining > 0)
                 {
-                    int chunk = Math.Min(count, this.storedRemaining);
-                    this.reader.ReadRaw(buffer, offset, chunk);
+                    int chunk = this.reader.ReadRaw(buffer, offset, Math.Min(count, this.storedRemaining));
                     this.window.WriteBytes(buffer, offset, chunk);
                     this.storedRemaining -= chunk;
                     count -= chunk;
@@ -413,13 +412,17 @@ internal sealed class InflateHelper
 
         /// <summary>
         /// Reads straight from the stream and skips the bit buffer, so the buffer must be empty
-        /// first. The stored-block header path makes sure of this.
+        /// first. The stored-block header path makes sure of this. A stream may return fewer bytes
+        /// than asked, so reading goes on until count or the end; the number read is returned.
         /// </summary>
-        internal void ReadRaw(byte[] buffer, int offset, int count)
+        internal int ReadRaw(byte[] buffer, int offset, int count)
         {
-            int num = this.stream.Read(buffer, offset, count);
+            int num = 0, read;
+            while (num < count && (read = this.stream.Read(buffer, offset + num, count - num)) > 0)
+                num += read;
             // Converts bytes read into bits. Example: 3 bytes add 24.
             this.BitPosition += (long)(num << 3);
+            return num;
         }
 
         // Fields

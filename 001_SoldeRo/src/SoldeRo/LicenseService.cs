@@ -538,7 +538,7 @@ namespace SoldeRo
             var customFields = ",\"variables\":{";
             foreach (var field in data)
             {
-                customFields += "\"" + field.Name + "\":\"" + field.Value + "\",";
+                customFields += Serializer.Serialize(field.Name) + ":" + Serializer.Serialize(field.Value ?? "") + ",";
             }
             customFields = customFields.TrimEnd(',');
             customFields += "}";            

@@ -4,7 +4,7 @@ using Newtonsoft.Json;
 namespace SoldeRo.Dto
 {
     [DataContract]
-    internal class AirGapDto
+    internal partial class AirGapDto
     {
         private long _maxConsumptions;
         private long _maxOverages;

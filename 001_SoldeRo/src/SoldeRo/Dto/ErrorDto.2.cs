@@ -7,40 +7,8 @@ namespace SoldeRo.Dto
     /// Server error reply. Status, code and message each accept a lowercase and a capitalized key;
     /// the unmapped properties prefer the lowercase one.
     /// </summary>
-    [DataContract]
-    class ErrorDto
+    partial class ErrorDto
     {
-        [DataMember(Name = "error")]
-        public string Error
-        {
-            get { return _error; }
-            set { _error = value; }
-        }
-
-        [DataMember(Name = "error_description")]
-        public string ErrorDescription
-        {
-            get { return _errorDescription; }
-            set { _errorDescription = value; }
-        }
-
-        [DataMember(Name = "status")]
-        public HttpStatusCode StatusCodeC
-        {
-            get { return _statusCodeC; }
-            set { _statusCodeC = value; }
-        }
-
-        /// <summary>
-        /// Read only when "status" is missing or zero.
-        /// </summary>
-        [DataMember(Name = "StatusCode", IsRequired = false, EmitDefaultValue = false)]
-        public HttpStatusCode StatusCodeF
-        {
-            get { return _statusCodeF; }
-            set { _statusCodeF = value; }
-        }
-
         /// <summary>
         /// Falls back to the capitalized key only when the lowercase one is zero. Setting writes
         /// the lowercase one alone.
@@ -61,20 +29,6 @@ namespace SoldeRo.Dto
             }
         }
 
-        [DataMember(Name = "code")]
-        public string ErrorCodeC
-        {
-            get { return _errorCodeC; }
-            set { _errorCodeC = value; }
-        }
-
-        [DataMember(Name = "Code", IsRequired = false, EmitDefaultValue = false)]
-        public string ErrorCodeF
-        {
-            get { return _errorCodeF; }
-            set { _errorCodeF = value; }
-        }
-
         /// <summary>
         /// An empty lowercase code counts as absent, so the capitalized key is used instead.
         /// Setting touches only the lowercase key.
@@ -93,20 +47,6 @@ namespace SoldeRo.Dto
             {
                 ErrorCodeC = value;
             }
-        }
-
-        [DataMember(Name = "message")]
-        public string ErrorMessageC
-        {
-            get { return _errorMessageC; }
-            set { _errorMessageC = value; }
-        }
-
-        [DataMember(Name = "Message", IsRequired = false, EmitDefaultValue = false)]
-        public string ErrorMessageF
-        {
-            get { return _errorMessageF; }
-            set { _errorMessageF = value; }
         }
 
         /// <summary>
@@ -173,14 +113,5 @@ namespace SoldeRo.Dto
                 string.IsNullOrEmpty(ErrorCode) &&
                 string.IsNullOrEmpty(ErrorDescription));
         }
-
-        private string _error;
-        private string _errorDescription;
-        private HttpStatusCode _statusCodeC;
-        private HttpStatusCode _statusCodeF;
-        private string _errorCodeC;
-        private string _errorCodeF;
-        private string _errorMessageC;
-        private string _errorMessageF;
     }
 }

@@ -10,7 +10,7 @@ namespace SoldeRo.Dto
   /// status, code or message member and falls back to the other spelling.
   /// </summary>
   [DataContract]
-  internal class ErrorDto
+  internal partial class ErrorDto
   {
     /// <summary>
     /// Gets or sets the error.

@@ -242,109 +242,20 @@ namespace SoldeRo.Dto
 
 
     /// <summary>
-    /// The fields are joined as text before hashing. For example, Code "ab", Name null, Type "c"
-    /// and counts 5, 0, 0 hash the string "abc500".
+    /// The fields are joined as text before hashing. For example, Code "ab", Type "c" and counts
+    /// 5, 0, 0 hash the string "abc500". Only fields that Equals compares are used, so equal
+    /// features hash alike.
     /// </summary>
     public override int GetHashCode()
     {
       return (
         Code +
-        Name +
         Type +
         MaxConsumptions.ToString() +
         TotalConsumptions.ToString() +
         LocalConsumptions.ToString()
         ).GetHashCode();
     }
-  }
-}
-
-namespace SoldeRo.Dto
-{
-  [DataContract]
-  internal class TpmEnrollmentDto
-  {
-    public TpmEnrollmentDto()
-    {
-    }
-
-    public TpmEnrollmentDto(string signingPublicKey)
-    {
-      SigningPublicKey = signingPublicKey;
-    }
-
-    [DataMember(Name = "signing_public_key")]
-    public string SigningPublicKey { get; set; }
-  }
-}
-namespace SoldeRo.Dto
-{
-  [DataContract]
-  internal class LicenseRequestDto : BaseRequestDto
-  {
-    [DataMember(Name = "license_key", EmitDefaultValue = false)]
-    public string LicenseKey { get; set; }
-
-    [DataMember(Name = "username", EmitDefaultValue = false)]
-    public string LicenseUser { get; set; }
-
-    [DataMember(Name = "password", EmitDefaultValue = false)]
-    public string LicenseUserPwd { get; set; }
-    
-    [DataMember(Name = "channel", IsRequired = false, EmitDefaultValue = false)]
-    public string Channel { get; set; }
-
-    [DataMember(Name = "env", IsRequired = false, EmitDefaultValue = false)]
-    public string Environment { get; set; }
-
-    [DataMember(Name = "include_expired_features", IsRequired = false, EmitDefaultValue = false)]
-    public bool IncludeExpiredFeatures { get; set; }
-
-    /// <summary>
-    /// A field initializer does not run when DataContract deserialization builds the object. If
-    /// "variables" is absent, DeviceVariables can end up null. An empty dictionary is not a default
-    /// value, so it is still emitted as an empty object.
-    /// </summary>
-    private Dictionary<string, string> _deviceVariables = new Dictionary<string, string>();
-
-    [DataMember(Name = "variables", IsRequired = false, EmitDefaultValue = false)]
-    public Dictionary<string, string> DeviceVariables { get => _deviceVariables; set => _deviceVariables = value; }
-
-    [DataMember(Name = "tpm_enrollment", IsRequired = false, EmitDefaultValue = false)]
-    public TpmEnrollmentDto TpmEnrollment { get; set; }
-  }
-}
-namespace SoldeRo.Dto
-{
-  [DataContract]
-  internal class RegisterClientRequestDto : LicenseRequestDto
-  {
-    public RegisterClientRequestDto(string clientId, LicenseID licenseID)
-    {
-      this.ClientId = clientId;
-      // With a null licenseID the three credentials stay null and are left out of the request.
-      if (licenseID != null)
-      {
-        this.LicenseUser = licenseID.User;
-        this.LicenseKey = licenseID.Key;
-        this.LicenseUserPwd = licenseID.Password;
-      }
-    }
-
-    /// <summary>
-    /// The client id goes out as "user", while LicenseUser uses the separate "username" key.
-    /// </summary>
-    [DataMember(Name = "user", EmitDefaultValue = false)]
-    public string ClientId { get; set; }
-  }
-}
-namespace SoldeRo.Dto
-{
-  [DataContract]
-  internal class PasswordChangeRequestDto : LicenseRequestDto
-  {
-    [DataMember(Name = "new_password", EmitDefaultValue = false)]
-    public string NewPassword { get; set; }
   }
 }
 
@@ -368,18 +279,6 @@ namespace SoldeRo.Dto
 
     [DataMember(Name = "consumptions")]
     public long Consumption { get; set; }
-  }
-}
-namespace SoldeRo.Dto
-{
-  [DataContract]
-  internal class FloatingFeatureRequestDto : LicenseRequestDto
-  {
-    [DataMember(Name = "feature", EmitDefaultValue = false)]
-    public string Code { get; set; }
-
-    [DataMember(Name = "user", EmitDefaultValue = false)]
-    public string User { get; set; }
   }
 }
 

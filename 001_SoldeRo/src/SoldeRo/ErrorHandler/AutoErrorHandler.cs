@@ -15,9 +15,9 @@ namespace SoldeRo.ErrorHandler
 		public override void HandleError(ErrorDto detailedError)
 		{
 			BaseCheck(detailedError);
-			// A null ErrorCode makes ContainsKey throw ArgumentNullException. Unknown codes throw
-			// inside HandleUnknownError, so the lookup below sees only known codes.
-			if (!_errorCodeToExceptionDictionary.ContainsKey(detailedError.ErrorCode))
+			// A missing or unknown code throws inside HandleUnknownError, so the lookup below sees
+			// only known codes.
+			if (detailedError.ErrorCode == null || !_errorCodeToExceptionDictionary.ContainsKey(detailedError.ErrorCode))
 			{
 				HandleUnknownError(detailedError);
 			}

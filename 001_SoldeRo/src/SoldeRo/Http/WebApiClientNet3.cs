@@ -74,6 +74,7 @@ namespace SoldeRo.Http
 				var statusCode = (int) httpResponse.StatusCode;
 
 				var result = new StreamReader(httpResponse.GetResponseStream()).ReadToEnd();
+				httpResponse.Close();
 
 				Logger.LogResponse(statusCode, result);
 
@@ -121,6 +122,7 @@ namespace SoldeRo.Http
 				var statusCode = (int) httpResponse.StatusCode;
 
 				var result = new StreamReader(httpResponse.GetResponseStream()).ReadToEnd();
+				httpResponse.Close();
 
 				Logger.LogResponse(statusCode, result);
 
@@ -206,7 +208,7 @@ namespace SoldeRo.Http
 				}
 				else
 				{
-					result = Encoding.Default.GetString(bytes);
+					result = Encoding.UTF8.GetString(bytes);
 				}
 			}
 			catch (SerializationException exception)
@@ -305,7 +307,10 @@ namespace SoldeRo.Http
 				Logger.LogRequest("check is service online", null);
 				var httpWebRequest = CreateRequest("", RequestMethod.Head);
 				CheckConnection(httpWebRequest.Proxy);
-				Logger.LogResponse((int) ((HttpWebResponse) httpWebRequest.GetResponse()).StatusCode, null);
+				using (var httpResponse = (HttpWebResponse) httpWebRequest.GetResponse())
+				{
+					Logger.LogResponse((int) httpResponse.StatusCode, null);
+				}
 			}
 			catch (Exception exception)
 			{
@@ -342,11 +347,19 @@ namespace SoldeRo.Http
 				throw originException;
 			}
 
+			// The network stream can be read only once and can't be rewound, so the body is read
+			// in full and the response closed first.
+			string body;
+			using (var reader = new StreamReader(httpResponse.GetResponseStream()))
+			{
+				body = reader.ReadToEnd();
+			}
+
 			ErrorDto errorDto = null;
 			var jsonSerializer = new DataContractJsonSerializer(typeof(ErrorDto));
 			try
 			{
-				errorDto = (ErrorDto) jsonSerializer.ReadObject(httpResponse.GetResponseStream());
+				errorDto = (ErrorDto) jsonSerializer.ReadObject(new MemoryStream(Encoding.UTF8.GetBytes(body)));
 				// A body without a status gets the HTTP status, so the handler's CanHandle check
 				// sees the real code.
 				if (errorDto.StatusCode == 0)
@@ -363,9 +376,7 @@ namespace SoldeRo.Http
 			// If the body is not valid ErrorDto JSON, the raw body text becomes the error message.
 			if (errorDto == null)
 			{
-				httpResponse.GetResponseStream().Position = 0;
-				var fromStream = new StreamReader(httpResponse.GetResponseStream()).ReadToEnd();
-				errorDto = new ErrorDto {StatusCode = httpResponse.StatusCode, ErrorMessage = fromStream};
+				errorDto = new ErrorDto {StatusCode = httpResponse.StatusCode, ErrorMessage = body};
 			}
 			else
 			{
@@ -410,9 +421,8 @@ namespace SoldeRo.Http
 					url.Append(paramName);
 					url.Append("=");
 					url.Append(WebUtility.UrlEncode(paramValue));
+					needAmpersand = true;
 				}
-
-				needAmpersand = true;
 			}
 
 			return url.ToString();

@@ -156,8 +156,9 @@ namespace SoldeRo.Utils
                     UseShellExecute = false,
                     RedirectStandardOutput = true,
 
-                    FileName = "ioreg",
-                    Arguments = "-ad2 -c IOPlatformExpertDevice | xmllint --xpath '//key[.=\"IOPlatformUUID\"]/following-sibling::*[1]/text()' -",
+                    // The pipe into xmllint needs a shell, since no shell runs the command itself.
+                    FileName = "/bin/bash",
+                    Arguments = "-c \"ioreg -ad2 -c IOPlatformExpertDevice | xmllint --xpath '//key[.=\\\"IOPlatformUUID\\\"]/following-sibling::*[1]/text()' -\"",
                     CreateNoWindow = true
                 }
             };
@@ -165,7 +166,10 @@ namespace SoldeRo.Utils
             process.Start();
 
             // The output will be the IOPlatfomUUID, whereas the device id will be its hash
-            return GetHash(process.StandardOutput.ReadToEnd().Trim());
+            string uuid = process.StandardOutput.ReadToEnd().Trim();
+            process.WaitForExit();
+            process.Close();
+            return GetHash(uuid);
         }
 
         private static string GetWinId()

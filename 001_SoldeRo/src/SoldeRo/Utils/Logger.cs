@@ -67,16 +67,19 @@ namespace SoldeRo.Utils
                 if (logger == null)
                     return;
 
-                WriteStamp(logger);
+                // The file is closed even when a write fails.
+                using (logger)
+                {
+                    WriteStamp(logger);
 
-                StringBuilder log = new StringBuilder();
-                log.Append("Request: ").Append(request);
+                    StringBuilder log = new StringBuilder();
+                    log.Append("Request: ").Append(request);
 
-                if (requestDetails != null)
-                    log.Append(", data - ").Append(requestDetails);
+                    if (requestDetails != null)
+                        log.Append(", data - ").Append(requestDetails);
 
-                logger.WriteLine(log);
-                logger.Close();
+                    logger.WriteLine(log);
+                }
             }
         }
 
@@ -93,18 +96,20 @@ namespace SoldeRo.Utils
                 if (logger == null)
                     return;
 
-                WriteStamp(logger);
-
-                StringBuilder log = new StringBuilder($"Response: code {responseCode}");
-                if (!string.IsNullOrEmpty(responseBody))
+                using (logger)
                 {
-                    log.Append(", data - ")
-                       .Append(responseBody);
-                }
+                    WriteStamp(logger);
 
-                logger.WriteLine(log);
-                logger.WriteLine();
-                logger.Close();
+                    StringBuilder log = new StringBuilder($"Response: code {responseCode}");
+                    if (!string.IsNullOrEmpty(responseBody))
+                    {
+                        log.Append(", data - ")
+                           .Append(responseBody);
+                    }
+
+                    logger.WriteLine(log);
+                    logger.WriteLine();
+                }
             }
         }
 
@@ -121,15 +126,17 @@ namespace SoldeRo.Utils
                 if (logger == null)
                     return;
 
-                WriteStamp(logger);
+                using (logger)
+                {
+                    WriteStamp(logger);
 
-                logger.WriteLine("Exception encountered: {0}, {1}", name, msg);
+                    logger.WriteLine("Exception encountered: {0}, {1}", name, msg);
 
-                if (details != null)
-                    logger.WriteLine("Exception details: " + details);
+                    if (details != null)
+                        logger.WriteLine("Exception details: " + details);
 
-                logger.WriteLine();
-                logger.Close();
+                    logger.WriteLine();
+                }
             }
         }
 
@@ -146,16 +153,18 @@ namespace SoldeRo.Utils
                 if (logger == null)
                     return;
 
-                WriteStamp(logger);
+                using (logger)
+                {
+                    WriteStamp(logger);
 
-                WriteException(logger, ex);
+                    WriteException(logger, ex);
 
-                // Writes every nested inner exception, one line each, down to the innermost.
-                for (Exception inner = ex.InnerException; inner != null; inner = inner.InnerException)
-                    WriteException(logger, inner, true);
+                    // Writes every nested inner exception, one line each, down to the innermost.
+                    for (Exception inner = ex.InnerException; inner != null; inner = inner.InnerException)
+                        WriteException(logger, inner, true);
 
-                logger.WriteLine();
-                logger.Close();
+                    logger.WriteLine();
+                }
             }
         }
 
@@ -172,16 +181,18 @@ namespace SoldeRo.Utils
                 if (logger == null)
                     return;
 
-                WriteStamp(logger);
+                using (logger)
+                {
+                    WriteStamp(logger);
 
-                // Prints "msg: details" only when details is non-empty.
-                if (string.IsNullOrEmpty(details))
-                    logger.WriteLine(msg);
-                else
-                    logger.WriteLine("{0}: {1}", msg, details);
+                    // Prints "msg: details" only when details is non-empty.
+                    if (string.IsNullOrEmpty(details))
+                        logger.WriteLine(msg);
+                    else
+                        logger.WriteLine("{0}: {1}", msg, details);
 
-                logger.WriteLine();
-                logger.Close();
+                    logger.WriteLine();
+                }
             }
         }
 

@@ -15,8 +15,9 @@ namespace SoldeRo.Utils.VMDetection
         {
             var charectericts = (ushort[])obj["BiosCharacteristics"];
             
-            // Each code is mapped to BiosCharacteristics by its numeric value.
-            Characteristics = charectericts.Select(c => ((BiosCharacteristics)c)).ToArray();
+            // Each code is mapped to BiosCharacteristics by its numeric value. Firmware that reports
+            // none gives an empty list.
+            Characteristics = (charectericts ?? new ushort[0]).Select(c => ((BiosCharacteristics)c)).ToArray();
             SerialNumber = ParseValue<string>(obj, "SerialNumber");
 
             if(!string.IsNullOrEmpty(SerialNumber))
