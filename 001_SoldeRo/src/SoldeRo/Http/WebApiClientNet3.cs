@@ -314,6 +314,8 @@ namespace SoldeRo.Http
 			}
 			catch (Exception exception)
 			{
+				// An error status comes as a WebException whose response still holds the connection.
+				(exception as WebException)?.Response?.Close();
 				var netException = exception is NetworkException exc ? exc : new NetworkException(exception);
 
 				WriteToLog(netException);
