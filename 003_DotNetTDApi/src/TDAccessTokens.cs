@@ -1,26 +1,25 @@
 using DotNet.TD.Api.Properties;
 using System;
 
-namespace DotNet.TD.Api {
-
-/// <summary>
-/// Token properties read and write Settings.Default directly, so every instance shares one stored
-/// set of values; assigning through a property does not persist it until Save is called.
-/// </summary>
-public class TDAccessTokens
+namespace DotNet.TD.Api
 {
-    private string callbackUrl;
 
-    // You must use HTTPS for the callback URL.
-    public string CallbackUrl { get; } = "https://127.0.0.1";
-
-	public string ConsumerKey { get; } = "YOUR_CONSUMER_KEY";
-
-    public string RefreshToken
+    /// <summary>
+    /// Token properties read and write Settings.Default directly, so every instance shares one stored
+    /// set of values; assigning through a property does not persist it until Save is called.
+    /// </summary>
+    public class TDAccessTokens
     {
-        get { return Settings.Default.RefreshToken; }
-        set { Settings.Default.RefreshToken = value; }
-    }
+        // You must use HTTPS for the callback URL.
+        public string CallbackUrl { get; } = "https://127.0.0.1";
+
+        public string ConsumerKey { get; } = "YOUR_CONSUMER_KEY";
+
+        public string RefreshToken
+        {
+            get { return Settings.Default.RefreshToken; }
+            set { Settings.Default.RefreshToken = value; }
+        }
         public string AccessToken
         {
             get { return Settings.Default.AccessToken; }

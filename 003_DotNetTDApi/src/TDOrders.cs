@@ -26,7 +26,7 @@ namespace DotNet.TD.Api
             return orderLeg;
         }
 
-        public static dynamic GetOrder(string orderType, double buyPrice, dynamic orderLeg, string strategyType)
+        public static dynamic GetOrder(string orderType, double price, dynamic orderLeg, string strategyType)
         {
             dynamic order = new JObject();
             order.orderStrategyType = strategyType;
@@ -37,17 +37,17 @@ namespace DotNet.TD.Api
             // stopPrice.
             if (orderType == "LIMIT")
             {
-                order.price = buyPrice;
+                order.price = price;
             }
             else if (orderType == "STOP")
             {
-                order.stopPrice = buyPrice;
+                order.stopPrice = price;
             }
             else if (orderType == "STOP_LIMIT")
             {
                 // For STOP_LIMIT the same value fills both the limit and the stop price.
-                order.price = buyPrice;
-                order.stopPrice = buyPrice;
+                order.price = price;
+                order.stopPrice = price;
             }
             // Only one leg is ever added; a multi-leg order needs a new overload.
             order.orderLegCollection = new JArray(orderLeg);

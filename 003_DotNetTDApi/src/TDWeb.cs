@@ -70,9 +70,9 @@ namespace DotNet.TD.Api
         public async Task PlaceLongOrderAONTriggerOCO(string account, string symbol, int quantity, string orderType, double buyPrice, double profitPrice, double stopPrice)
         {
             dynamic instrument = TDOrders.GetInstrumentNode(symbol);
-            dynamic orderLeg1 = TDOrders.GetOrderLeg("Buy", quantity, instrument);
+            dynamic entryOrderLeg = TDOrders.GetOrderLeg("Buy", quantity, instrument);
 
-            dynamic parent = TDOrders.GetOrder(orderType, buyPrice, orderLeg1, "TRIGGER");
+            dynamic parent = TDOrders.GetOrder(orderType, buyPrice, entryOrderLeg, "TRIGGER");
             // All or none: the entry fills in full or not at all, so no partial fill is taken.
             parent.specialInstruction = "ALL_OR_NONE";
 
@@ -109,9 +109,9 @@ namespace DotNet.TD.Api
             dynamic instrument = TDOrders.GetInstrumentNode(symbol);
             // For a short entry the legs are mirrored: the opening leg sells short, and both exit
             // legs buy the same quantity to cover.
-            dynamic orderLeg1 = TDOrders.GetOrderLeg("SELL_SHORT", quantity, instrument);
+            dynamic entryOrderLeg = TDOrders.GetOrderLeg("SELL_SHORT", quantity, instrument);
 
-            dynamic parent = TDOrders.GetOrder(orderType, buyPrice, orderLeg1, "TRIGGER");
+            dynamic parent = TDOrders.GetOrder(orderType, buyPrice, entryOrderLeg, "TRIGGER");
             parent.specialInstruction = "ALL_OR_NONE";
 
             dynamic profitOrderLeg = TDOrders.GetOrderLeg("BUY_TO_COVER", quantity, instrument);
@@ -146,11 +146,11 @@ namespace DotNet.TD.Api
                 { "client_id", this.Tokens.ConsumerKey+"@AMER.OAUTHAP" },
             };
 
-            var stringContent = new System.Net.Http.FormUrlEncodedContent(values);
-            HttpResponseMessage response = await this.Client.PostAsync(Properties.Settings.Default.ApiBaseUrl + "/oauth2/token", stringContent);
+            var content = new FormUrlEncodedContent(values);
+            HttpResponseMessage response = await this.Client.PostAsync(Properties.Settings.Default.ApiBaseUrl + "/oauth2/token", content);
             JObject loginObject = JObject.Parse(await response.Content.ReadAsStringAsync());
 
-            this.Tokens.AccessToken = (loginObject["access_token"]).ToString();
+            this.Tokens.AccessToken = loginObject["access_token"].ToString();
             // Expiry is computed from the local clock at the time the response arrives, so for
             // expires_in = 1800 the token counts as valid for 30 minutes from that moment.
             this.Tokens.ExpiresAt = DateTime.Now.AddSeconds(double.Parse(loginObject["expires_in"].ToString()));
@@ -172,11 +172,11 @@ namespace DotNet.TD.Api
                 { "access_type", "offline" }
             };
 
-            var stringContent = new System.Net.Http.FormUrlEncodedContent(values);
-            HttpResponseMessage response = await this.Client.PostAsync(Properties.Settings.Default.ApiBaseUrl + "/oauth2/token", stringContent);
+            var content = new FormUrlEncodedContent(values);
+            HttpResponseMessage response = await this.Client.PostAsync(Properties.Settings.Default.ApiBaseUrl + "/oauth2/token", content);
             JObject loginObject = JObject.Parse(await response.Content.ReadAsStringAsync());
-            this.Tokens.AccessToken = (loginObject["access_token"]).ToString();
-            this.Tokens.RefreshToken = (loginObject["refresh_token"]).ToString();
+            this.Tokens.AccessToken = loginObject["access_token"].ToString();
+            this.Tokens.RefreshToken = loginObject["refresh_token"].ToString();
             this.Tokens.ExpiresAt = DateTime.Now.AddSeconds(double.Parse(loginObject["expires_in"].ToString()));
             this.Tokens.RefreshTokenExpiresAt = DateTime.Now.AddSeconds(double.Parse(loginObject["refresh_token_expires_in"].ToString()));
             TDAccessTokens.SaveTokenRefreshSettings(Tokens.AccessToken, Tokens.RefreshToken, Tokens.ExpiresAt, Tokens.RefreshTokenExpiresAt);
@@ -197,8 +197,8 @@ namespace DotNet.TD.Api
                 { "redirect_uri", this.Tokens.CallbackUrl }
             };
 
-            var stringContent = new System.Net.Http.FormUrlEncodedContent(values);
-            HttpResponseMessage response = await this.Client.PostAsync(Properties.Settings.Default.ApiBaseUrl + "/oauth2/token", stringContent);
+            var content = new FormUrlEncodedContent(values);
+            HttpResponseMessage response = await this.Client.PostAsync(Properties.Settings.Default.ApiBaseUrl + "/oauth2/token", content);
             string responseContent = await response.Content.ReadAsStringAsync();
             if (!response.IsSuccessStatusCode)
             {
