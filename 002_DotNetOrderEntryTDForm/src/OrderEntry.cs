@@ -1,9 +1,7 @@
 using DotNet.TD.Api;
 using LogicNP.CryptoLicensing;
-using Microsoft.SqlServer.Server;
 using Newtonsoft.Json.Linq;
 using System;
-using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
 using System.Net.Http;
@@ -407,9 +405,9 @@ namespace DotNet.OrderEntry.TDForm
                     } else if (symbols.Count == 1)
                     {
 
-                        foreach (var x in symbols)
+                        foreach (var instrument in symbols)
                         {
-                            this.labelSymbolDesc.Text = x.Value["description"].ToString();
+                            this.labelSymbolDesc.Text = instrument.Value["description"].ToString();
                         }
                     }
                 }
@@ -463,8 +461,7 @@ namespace DotNet.OrderEntry.TDForm
 
         private void supportToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            string email = "mailto:support@vendor.example?subject=Bracket Order Trader - TD Ameritrade";
-            Process.Start(email);
+            Process.Start("mailto:support@vendor.example?subject=Bracket Order Trader - TD Ameritrade");
         }
     }
 }
