@@ -5,7 +5,7 @@ set -euo pipefail
 cd "$(dirname "$0")"
 port=${TD_STANDIN_PORT:-8089}
 dotnet build stubs/TDBroker/TDBroker.csproj
-dotnet build 002_DotNetOrderEntryTDForm/DotNet.OrderEntry.TDForm.csproj -o out/standin
+dotnet build DotNet.OrderEntry.TDForm/DotNet.OrderEntry.TDForm.csproj -o out/standin
 sed -i "s#<value>http[^<]*/v1</value>#<value>http://127.0.0.1:$port/v1</value>#" out/standin/DotNet.OrderEntry.TDForm.exe.config
 mono stubs/TDBroker/bin/Debug/net48/TDBroker.exe "$port" &
 trap 'kill $!' EXIT
