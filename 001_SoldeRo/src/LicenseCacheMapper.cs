@@ -363,12 +363,12 @@ internal static class LicenseCacheMapper
     /// LatestVersion and CustomFields are stored as raw JTokens. Reading them back is tolerant of
     /// bad data.
     /// </summary>
-    private static ProductInfo2? ConvertProductDetailsToDto(ProductDetailsResponseDto? productDetails)
+    private static CachedProduct? ConvertProductDetailsToDto(ProductDetailsResponseDto? productDetails)
     {
         if (productDetails == null)
             return null;
 
-        var productInfo = new ProductInfo2
+        var productInfo = new CachedProduct
         {
             ProductName = productDetails.ProductName,
             ShortCode = productDetails.ProductCode,
@@ -672,7 +672,7 @@ internal static class LicenseCacheMapper
         };
     }
 
-    private static ProductDetailsResponseDto? ConvertProductDetailsDtoToProductDetails(ProductInfo2? dto)
+    private static ProductDetailsResponseDto? ConvertProductDetailsDtoToProductDetails(CachedProduct? dto)
     {
         if (dto == null)
             return null;

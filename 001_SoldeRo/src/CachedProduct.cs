@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-internal class ProductInfo2 : CachedItem
+internal class CachedProduct : CachedItem
 {
     [JsonProperty("product_name")]
     public string ProductName { get; set; }
