@@ -95,12 +95,12 @@ internal class ApiClient : ApiClientBase
     /// <summary>
     /// Performs an HTTP POST against service with request data passed as query parameters.
     /// </summary>
-    /// <typeparam name="T0">The type of request data</typeparam>
+    /// <typeparam name="TRequest">The type of request data</typeparam>
     /// <param name="url">Final url </param>
     /// <param name="requestDto">The request dto.</param>
     /// <param name="parameters">Optional additional parameters.</param>
     /// <returns></returns>
-    public string SendRequest<T0>(string url, T0 requestDto, RequestOptions parameters)
+    public string SendRequest<TRequest>(string url, TRequest requestDto, RequestOptions parameters)
     {
         string message = null;
         try
@@ -131,16 +131,16 @@ internal class ApiClient : ApiClientBase
     /// <summary>
     /// Performs an HTTP POST against service with request data passed as query parameters.
     /// </summary>
-    /// <typeparam name="T0">The type of request data</typeparam>
-    /// <typeparam name="T1">The type of response data</typeparam>
+    /// <typeparam name="TRequest">The type of request data</typeparam>
+    /// <typeparam name="TResponse">The type of response data</typeparam>
     /// <param name="url">Url used to specify final endpoint for HTTP call</param>
     /// <param name="requestDto">Request data which is sent as query parameters of the HTTP POST call</param>
     /// <param name="parameters">Optional additional parameters to be set</param>
     /// <returns>Returns deserialized response object</returns>
-    public T1 SendRequest<T0, T1>(string url, T0 requestDto, RequestOptions parameters = null)
+    public TResponse SendRequest<TRequest, TResponse>(string url, TRequest requestDto, RequestOptions parameters = null)
     {
         string responseData = SendRequest(url, requestDto, parameters);
-        return DeserializeResponse<T1>(responseData);
+        return DeserializeResponse<TResponse>(responseData);
     }
 
     /// <summary>
@@ -210,12 +210,12 @@ internal class ApiClient : ApiClientBase
     /// <summary>
     /// Performs an HTTP POST with serialized request data, customized for REST client
     /// </summary>
-    /// <typeparam name="T0">The type of the 0.</typeparam>
+    /// <typeparam name="TRequest">The type of request data</typeparam>
     /// <param name="url">The URL.</param>
     /// <param name="requestDto">The request dto.</param>
     /// <param name="parameters">The parameters.</param>
     /// <returns></returns>
-    public string PostObject<T0>(string url, T0 requestDto, RequestOptions parameters = null)
+    public string PostObject<TRequest>(string url, TRequest requestDto, RequestOptions parameters = null)
     {
         // RestClient mode sends the DTO as a URL-encoded query string body instead of JSON, and
         // CreateWebRequest picks the matching content type.
@@ -228,25 +228,25 @@ internal class ApiClient : ApiClientBase
     /// <summary>
     /// Performs an HTTP POST with serialized request data, customized for REST client
     /// </summary>
-    /// <typeparam name="T0">The type of the 0.</typeparam>
-    /// <typeparam name="T1">The type of the 1.</typeparam>
+    /// <typeparam name="TRequest">The type of request data</typeparam>
+    /// <typeparam name="TResponse">The type of response data</typeparam>
     /// <param name="url">The URL.</param>
     /// <param name="requestDto">The request dto.</param>
     /// <param name="parameters">The parameters.</param>
     /// <returns></returns>
-    public T1 PostObject<T0, T1>(string url, T0 requestDto, RequestOptions parameters = null)
+    public TResponse PostObject<TRequest, TResponse>(string url, TRequest requestDto, RequestOptions parameters = null)
     {
         string responseData = PostObject(url, requestDto, parameters);
-        return DeserializeResponse<T1>(responseData);
+        return DeserializeResponse<TResponse>(responseData);
     }
 
     /// <summary>
     /// Deserializes object
     /// </summary>
-    /// <typeparam name="T0">The type of the 0.</typeparam>
+    /// <typeparam name="TResponse">The type of response data</typeparam>
     /// <param name="jsonString">The json string.</param>
     /// <returns></returns>
-    public T0 DeserializeResponse<T0>(string jsonString)
+    public TResponse DeserializeResponse<TResponse>(string jsonString)
     {
         // A null or empty reply, including the null returned after a handled error, yields default
         // instead of throwing.
@@ -257,12 +257,11 @@ internal class ApiClient : ApiClientBase
 
         try
         {
-            T0 response = JsonHelper.DeserializeJson<T0>(jsonString, false);
-            return response;
+            return JsonHelper.DeserializeJson<TResponse>(jsonString, false);
         }
-        catch (System.Runtime.Serialization.SerializationException ex1)
+        catch (System.Runtime.Serialization.SerializationException ex)
         {
-            HandleException(ex1);
+            HandleException(ex);
 
             using (MemoryStream byteMemoryStream = new MemoryStream())
             {
@@ -276,9 +275,9 @@ internal class ApiClient : ApiClientBase
                     try
                     {
                         byteMemoryStream.Position = 0;
-                        var responseBinary = new StreamReader(byteMemoryStream).ReadToEnd();
+                        var responseText = new StreamReader(byteMemoryStream).ReadToEnd();
 
-                        var errorObject = JsonHelper.DeserializeJson<ErrorDto>(responseBinary, false);
+                        var errorObject = JsonHelper.DeserializeJson<ErrorDto>(responseText, false);
                         if (errorObject != null && !errorObject.HasNoErrorDetails())
                         {
                             mWebHookHandler?.HandleError(errorObject);
@@ -292,7 +291,7 @@ internal class ApiClient : ApiClientBase
                     // This is always thrown after a SerializationException, even when the handler
                     // received error details. Failures while parsing ErrorDto are swallowed so the
                     // original exception stays the inner one.
-                    throw new UnknownSoldeRoException("There is unknown SoldeRo Exception", ex1);
+                    throw new UnknownSoldeRoException("There is unknown SoldeRo Exception", ex);
                 }
             }
         }
@@ -301,10 +300,10 @@ internal class ApiClient : ApiClientBase
     /// <summary>
     /// Serializes object properties to a query string without the leading question mark
     /// </summary>
-    /// <typeparam name="T0">The type of the 0.</typeparam>
+    /// <typeparam name="TRequest">The type of request data</typeparam>
     /// <param name="requestDto">The request dto.</param>
     /// <returns></returns>
-    public string ToQueryString<T0>(T0 requestDto)
+    public string ToQueryString<TRequest>(TRequest requestDto)
     {
         string jsonString = AppendQueryParameters(string.Empty, requestDto);
         // This drops the leading question mark. The DTO needs at least one [DataMember] property,
@@ -319,11 +318,11 @@ internal class ApiClient : ApiClientBase
     /// <summary>
     /// Executes an HTTP GET with request data passed as query parameters.
     /// </summary>
-    /// <typeparam name="T0"></typeparam>
+    /// <typeparam name="TRequest">The type of request data</typeparam>
     /// <param name="url">The URL.</param>
     /// <param name="requestDto">The request dto.</param>
     /// <returns></returns>
-    public HttpWebResponse SendGetResponse<T0>(string url, T0 requestDto)
+    public HttpWebResponse SendGetResponse<TRequest>(string url, TRequest requestDto)
     {
         try
         {
@@ -357,7 +356,7 @@ internal class ApiClient : ApiClientBase
     /// <returns>
     /// Returns response for HTTP POST.
     /// </returns>
-    public HttpWebResponse SendPostResponse<T0>(string url, T0 requestDto, RequestOptions parameters)
+    public HttpWebResponse SendPostResponse<TRequest>(string url, TRequest requestDto, RequestOptions parameters)
     {
         try
         {
@@ -492,11 +491,11 @@ internal class ApiClient : ApiClientBase
     /// <summary>
     /// Pre condition checks
     /// </summary>
-    /// <typeparam name="T0">The type of the 0.</typeparam>
+    /// <typeparam name="TRequest">The type of request data</typeparam>
     /// <param name="url">The URL.</param>
     /// <param name="requestDto">The request dto.</param>
     /// <returns></returns>
-    private void PreConditionChecks<T0>(string url, T0 requestDto)
+    private void PreConditionChecks<TRequest>(string url, TRequest requestDto)
     {
         if (mConfiguration.IsLoggingEnabled)
         {
@@ -765,10 +764,10 @@ internal class ApiClient : ApiClientBase
     /// <summary>
     /// Appends object properties marked as data members to the url as query parameters
     /// </summary>
-    /// <typeparam name="T0">The type of the 0.</typeparam>
+    /// <typeparam name="TRequest">The type of request data</typeparam>
     /// <param name="url">The URL.</param>
     /// <param name="requestDto">The request dto.</param>
-    internal string AppendQueryParameters<T0>(string url, T0 requestDto)
+    internal string AppendQueryParameters<TRequest>(string url, TRequest requestDto)
     {
         // Only properties with [DataMember], including inherited attributes, become parameters, in
         // reflection order.

@@ -8,7 +8,7 @@ internal class FloatingLicenseClient : LicenseApiBase
 
     private SoldeRo.Configuration Configuration => context.ceu;
 
-    private ApiTransport Transport => context.ale;
+    private ApiClient Transport => context.ApiClient;
 
     private RequestOptions DefaultOptions => new RequestOptions(RequestKind.Get, RequestFlags.None, true);
 
@@ -45,11 +45,11 @@ internal class FloatingLicenseClient : LicenseApiBase
         return text;
     }
 
-    private T0 ReadResponse<T0>(System.Net.HttpWebResponse response)
+    private TResponse ReadResponse<TResponse>(System.Net.HttpWebResponse response)
     {
         // Every typed reply passes through the signature check before it is deserialized.
         string result = ReadVerifiedResponse(response);
-        return Transport.__n5c328662f5e153059e07f17f<T0>(result);
+        return Transport.DeserializeResponse<TResponse>(result);
     }
 
     /// <inheritdoc />
@@ -71,10 +71,10 @@ internal class FloatingLicenseClient : LicenseApiBase
         }
 
         var requestDto = new SoldeRo.Dto.FloatingServerRequestDto();
-        requestDto.bot(Configuration, licenseId.ServerId, false);
+        requestDto.Populate(Configuration, licenseId.ServerId, false);
         requestDto.FloatingId = floatingId;
         string url = string.Format(StringResolver.GetString(9506), licenseId.ServerId);
-        using System.Net.HttpWebResponse response = Transport.__neac246d156cce3167223053c(url, requestDto, DefaultOptions);
+        using System.Net.HttpWebResponse response = Transport.SendPostResponse(url, requestDto, DefaultOptions);
         var data = ReadResponse<SoldeRo.Dto.ActivateLicenseResponseDto>(response);
         // The reply carries no key or user here, so those arguments are null and the floating id
         // is set on the result afterwards.
@@ -103,11 +103,11 @@ internal class FloatingLicenseClient : LicenseApiBase
         }
 
         var requestDto = new SoldeRo.Dto.FloatingServerRequestDto();
-        requestDto.bot(Configuration, licenseId.ServerId, false);
+        requestDto.Populate(Configuration, licenseId.ServerId, false);
         requestDto.FloatingId = id;
         requestDto.BorrowedUntil = borrowedUntil;
         string endpoint = string.Format(StringResolver.GetString(10210), licenseId.ServerId);
-        using System.Net.HttpWebResponse response = Transport.__neac246d156cce3167223053c(endpoint, requestDto, DefaultOptions);
+        using System.Net.HttpWebResponse response = Transport.SendPostResponse(endpoint, requestDto, DefaultOptions);
         var result = ReadResponse<SoldeRo.Dto.BorrowLicenseResponseDto>(response);
         return result.BorrowedUntil;
     }
@@ -123,7 +123,7 @@ internal class FloatingLicenseClient : LicenseApiBase
     }
 
     /// <inheritdoc />
-    public SoldeRo.FloatingServerInfo __nbc07fdc0d074166add6118ab()
+    public SoldeRo.FloatingServerInfo GetFloatingServerInfo()
     {
         throw new SoldeRoException(StringResolver.GetString(10182));
     }
@@ -133,7 +133,7 @@ internal class FloatingLicenseClient : LicenseApiBase
     {
         // Status is judged by whether the raw reply text contains a marker string; this reply is
         // not signature-checked.
-        string content = Transport.__n5bdd0438a969c7df72f0afe0(StringResolver.GetString(10030), DefaultOptions);
+        string content = Transport.GetRawResponse(StringResolver.GetString(10030), DefaultOptions);
         return content.Contains(StringResolver.GetString(10097));
     }
 
@@ -151,12 +151,12 @@ internal class FloatingLicenseClient : LicenseApiBase
         }
 
         SoldeRo.Dto.FloatingServerRequestDto val = new SoldeRo.Dto.FloatingServerRequestDto();
-        val.bot(Configuration, licenseId.ServerId, false);
+        val.Populate(Configuration, licenseId.ServerId, false);
         val.FloatingId = id;
         string value = string.Format(StringResolver.GetString(9890), licenseId.ServerId);
         // A successful return is signalled by an empty reply body; any other text yields false
         // rather than an exception.
-        return string.Equals(Transport.__nb29a9fc739a4e8993db3a3bd(value, val, DefaultOptions), string.Empty);
+        return string.Equals(Transport.PostObject(value, val, DefaultOptions), string.Empty);
     }
 
     /// <inheritdoc />
@@ -169,11 +169,11 @@ internal class FloatingLicenseClient : LicenseApiBase
         // Unlike activate, borrow and return, this method does not check licenseId or its server
         // id before building the request.
         var requestDto = new SoldeRo.Dto.FloatingServerRequestDto();
-        requestDto.bot(Configuration, licenseId.ServerId, false);
+        requestDto.Populate(Configuration, licenseId.ServerId, false);
         requestDto.FloatingId = floatingId;
         requestDto.FeatureCode = featureCode;
         string url = string.Format(StringResolver.GetString(9964), licenseId.ServerId);
-        using System.Net.HttpWebResponse response = Transport.__neac246d156cce3167223053c(url, requestDto, DefaultOptions);
+        using System.Net.HttpWebResponse response = Transport.SendPostResponse(url, requestDto, DefaultOptions);
         return ReadResponse<SoldeRo.Dto.LicenseFeatureDto>(response);
     }
 
@@ -185,13 +185,13 @@ internal class FloatingLicenseClient : LicenseApiBase
     )
     {
         var requestDto = new SoldeRo.Dto.FloatingServerRequestDto();
-        requestDto.bot(Configuration, licenseId.ServerId, false);
+        requestDto.Populate(Configuration, licenseId.ServerId, false);
         requestDto.FloatingId = floatingId;
         requestDto.FeatureCode = featureCode;
         string endpoint = string.Format(StringResolver.GetString(9753), licenseId.ServerId);
         // The reply is discarded, so a release reports failure only through whatever the transport
         // throws.
-        Transport.__nb29a9fc739a4e8993db3a3bd(endpoint, requestDto, DefaultOptions);
+        Transport.PostObject(endpoint, requestDto, DefaultOptions);
     }
 
     /// <inheritdoc />
@@ -216,9 +216,9 @@ internal class FloatingLicenseClient : LicenseApiBase
             request.AllowOverages = overageRequest.IsConsumptionOverageAllowed;
         }
 
-        request.bot(Configuration, license.ServerId, false);
+        request.Populate(Configuration, license.ServerId, false);
         string endpoint = string.Format(StringResolver.GetString(9820), license.ServerId);
-        using System.Net.HttpWebResponse response = Transport.__neac246d156cce3167223053c(endpoint, request, DefaultOptions);
+        using System.Net.HttpWebResponse response = Transport.SendPostResponse(endpoint, request, DefaultOptions);
         return ReadResponse<SoldeRo.Dto.AddConsumptionResponseDto>(response);
     }
 
@@ -235,9 +235,9 @@ internal class FloatingLicenseClient : LicenseApiBase
             FeatureCode = feature.Code,
             Consumptions = feature.LocalConsumptions
         };
-        request.bot(Configuration, license.ServerId, false);
+        request.Populate(Configuration, license.ServerId, false);
         string endpoint = string.Format(StringResolver.GetString(10547), license.ServerId);
-        using System.Net.HttpWebResponse response = Transport.__neac246d156cce3167223053c(endpoint, request, DefaultOptions);
+        using System.Net.HttpWebResponse response = Transport.SendPostResponse(endpoint, request, DefaultOptions);
         return ReadResponse<SoldeRo.Dto.AddConsumptionResponseDto>(response);
     }
 
@@ -248,9 +248,9 @@ internal class FloatingLicenseClient : LicenseApiBase
         var requestDto = new SoldeRo.Dto.BaseRequestDto();
         // No server id is passed and the third argument is true, unlike the other requests,
         // because this call lists every activated license.
-        requestDto.bot(Configuration, null, true);
+        requestDto.Populate(Configuration, null, true);
         // A null reply becomes an empty list, so callers never receive null.
-        return Transport.__n5bdd0438a969c7df72f0afe0<SoldeRo.Dto.BaseRequestDto, System.Collections.Generic.List<SoldeRo.Dto.ActivateLicenseResponseDto>>(StringResolver.GetString(10500), requestDto, DefaultOptions) 
+        return Transport.SendRequest<SoldeRo.Dto.BaseRequestDto, System.Collections.Generic.List<SoldeRo.Dto.ActivateLicenseResponseDto>>(StringResolver.GetString(10500), requestDto, DefaultOptions) 
                ?? new System.Collections.Generic.List<SoldeRo.Dto.ActivateLicenseResponseDto>();
     }
 
@@ -261,19 +261,19 @@ internal class FloatingLicenseClient : LicenseApiBase
     )
     {
         var requestDto = new SoldeRo.Dto.UsernamePasswordDto();
-        requestDto.bot(Configuration, null, false);
+        requestDto.Populate(Configuration, null, false);
         requestDto.Username = username;
         requestDto.Password = password;
         // Sign-in calls pass null options instead of DefaultOptions and do not go through the
         // signature check.
-        return Transport.__nb29a9fc739a4e8993db3a3bd<SoldeRo.Dto.UsernamePasswordDto, SoldeRo.Dto.JwtTokenResponseDto>(StringResolver.GetString(10610), requestDto, null);
+        return Transport.PostObject<SoldeRo.Dto.UsernamePasswordDto, SoldeRo.Dto.JwtTokenResponseDto>(StringResolver.GetString(10610), requestDto, null);
     }
 
     /// <inheritdoc />
     public SoldeRo.Dto.JwtTokenResponseDto RequestAnonymousToken()
     {
         var requestDto = new SoldeRo.Dto.UsernamePasswordDto();
-        requestDto.bot(Configuration, null, false);
-        return Transport.__nb29a9fc739a4e8993db3a3bd<SoldeRo.Dto.UsernamePasswordDto, SoldeRo.Dto.JwtTokenResponseDto>(StringResolver.GetString(10453), requestDto, null);
+        requestDto.Populate(Configuration, null, false);
+        return Transport.PostObject<SoldeRo.Dto.UsernamePasswordDto, SoldeRo.Dto.JwtTokenResponseDto>(StringResolver.GetString(10453), requestDto, null);
     }
 }

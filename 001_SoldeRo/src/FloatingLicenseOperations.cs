@@ -75,11 +75,11 @@ internal class FloatingLicenseOperations : LicenseOperationsBase
         return responseStr;
     }
 
-    private T1 ExtractResponse<T1>(HttpWebResponse resp)
+    private TResponse ExtractResponse<TResponse>(HttpWebResponse resp)
     {
         string responseStr = ExtractAndValidateResponse(resp);
 
-        return _webCommunication.DeserializeResponse<T1>(responseStr);
+        return _webCommunication.DeserializeResponse<TResponse>(responseStr);
     }
 
 

@@ -66,7 +66,7 @@ static class ResponseMetadataWriter
     /// <summary>
     /// Only the first matching response type is filled, in the order checked below.
     /// </summary>
-    public static void ApplyMetadata<T0>(string json, ref T0 response)
+    public static void ApplyMetadata<TResponse>(string json, ref TResponse response)
     {
         if(response is BaseResponseDto == true)
         {

@@ -377,8 +377,7 @@ namespace SoldeRo
                 {
                     this._extendedOptions = value;
                 }
-                bool flag = string.IsNullOrEmpty(this.ExtendedOptions.ServiceURL);
-                if (!flag)
+                if (!string.IsNullOrEmpty(this.ExtendedOptions.ServiceURL))
                 {
                     // A non-empty ServiceURL replaces BaseServiceURL permanently. Assigning later
                     // options without one keeps the replaced value.
@@ -404,8 +403,7 @@ namespace SoldeRo
                 }
                 this.LicenseFilePath = d.ey(this.ProductCode, this.ExtendedOptions.LicenseFilePath);
                 this.IsLoggingEnabled = this.ExtendedOptions.EnableLogging;
-                bool isLoggingEnabled = this.IsLoggingEnabled;
-                if (isLoggingEnabled)
+                if (this.IsLoggingEnabled)
                 {
                     l.il(this.LicenseFilePath);
                 }
@@ -418,8 +416,7 @@ namespace SoldeRo
             {
                 // Looked up on first use and cached. An empty result is looked up again on the
                 // next read.
-                bool flag = string.IsNullOrEmpty(this._hostName);
-                if (flag)
+                if (string.IsNullOrEmpty(this._hostName))
                 {
                     this._hostName = q.ka();
                 }
@@ -445,8 +442,7 @@ namespace SoldeRo
             {
                 // LocalIp and MACAddress share LoadNetworkInfo, which fills both fields at once.
                 // Either one being empty reloads both.
-                bool flag = string.IsNullOrEmpty(this._localIP);
-                if (flag)
+                if (string.IsNullOrEmpty(this._localIP))
                 {
                     this.LoadNetworkInfo();
                 }
@@ -458,8 +454,7 @@ namespace SoldeRo
         {
             get
             {
-                bool flag = string.IsNullOrEmpty(this._MAC);
-                if (flag)
+                if (string.IsNullOrEmpty(this._MAC))
                 {
                     this.LoadNetworkInfo();
                 }
@@ -487,8 +482,7 @@ namespace SoldeRo
         {
             get
             {
-                bool flag = string.IsNullOrEmpty(this._OSName);
-                if (flag)
+                if (string.IsNullOrEmpty(this._OSName))
                 {
                     this._OSName = q.jz(this.IsWebServiceMode);
                 }
