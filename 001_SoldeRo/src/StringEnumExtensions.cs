@@ -8,17 +8,17 @@ internal static class StringEnumExtensions
     /// <summary>
     /// Parses enum or returns fallback value
     /// </summary>
-    /// <typeparam name="T0">Enum to be parsed</typeparam>
+    /// <typeparam name="TEnum">Enum to be parsed</typeparam>
     /// <param name="value">Incomming value to be parsed</param>
     /// <param name="fallbackValue">Returned fallback value if parsing fails</param>
     /// <returns>Parsed enum</returns>
-    public static T0 ParseOrDefault<T0>(this string value, T0 fallbackValue)
+    public static TEnum ParseOrDefault<TEnum>(this string value, TEnum fallbackValue)
     {
         try
         {
-            // Case-insensitive. Null, empty or unknown text, or a T0 that is not an enum, yields
+            // Case-insensitive. Null, empty or unknown text, or a TEnum that is not an enum, yields
             // fallbackValue.
-            return (T0)Enum.Parse(typeof(T0), value, true);
+            return (TEnum)Enum.Parse(typeof(TEnum), value, true);
         }
         catch (Exception)
         {
