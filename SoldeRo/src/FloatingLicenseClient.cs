@@ -8,7 +8,7 @@ internal class FloatingLicenseClient : LicenseApiBase
 
     private SoldeRo.Configuration Configuration => context.ceu;
 
-    private ApiClient Transport => context.ApiClient;
+    private ApiClient Transport => context.ale;
 
     private RequestOptions DefaultOptions => new RequestOptions(RequestKind.Get, RequestFlags.None, true);
 
